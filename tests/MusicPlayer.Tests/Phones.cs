@@ -1,0 +1,27 @@
+using System;
+using System.IO;
+using WindowsPhone.Host;
+using Xunit;
+
+// The platform stand-in is static (one phone, one player, one clock): tests run one at a time.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace MusicPlayer.Tests
+{
+    internal static class Phones
+    {
+        /// <summary>A new phone with an empty isolated store, the app launched on a library file of the tests.</summary>
+        public static Phone Launch(string library = "library.txt")
+        {
+            Phone.ClearStore();
+            Phone phone = new Phone(typeof(App), Path.Combine(AppContext.BaseDirectory, library));
+            phone.Launch();
+            return phone;
+        }
+
+        public static string Text(this Phone phone, string name)
+        {
+            return phone.Find<System.Windows.Controls.TextBlock>(name).Text;
+        }
+    }
+}
