@@ -2591,8 +2591,8 @@ namespace MusicPlayer
 
                     foreach (object o in this.quickPlayJL.ItemsSource)
                     {
-                        // GetContainerForItem can return null for items not realised on screen,
-                        // and ResetContainer dereferences item directly.
+                        // GetContainerForItem returns null for items not realised on screen;
+                        // ResetContainer skips those.
                         ResetContainer(this.quickPlayJL.GetContainerForItem(o) as RadDataBoundListBoxItem);
                     }
                     break;
@@ -3142,10 +3142,15 @@ namespace MusicPlayer
 
         /// <summary>
         /// Restores the theme foreground. Unlike MarkContainer, it skips any TextBlock it cannot
-        /// find.
+        /// find, and a container that is not realised (null).
         /// </summary>
         private void ResetContainer(RadDataBoundListBoxItem item)
         {
+            if (item == null)
+            {
+                return;
+            }
+
             TextBlock JLa = item.FindVisualDescendant<TextBlock>(t => t is TextBlock && ((t as TextBlock).Name == "Artist")) as TextBlock;
 
             if (JLa != null)

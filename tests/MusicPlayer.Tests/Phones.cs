@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using WindowsPhone.Host;
 using Xunit;
 
@@ -22,6 +23,12 @@ namespace MusicPlayer.Tests
         public static string Text(this Phone phone, string name)
         {
             return phone.Find<System.Windows.Controls.TextBlock>(name).Text;
+        }
+
+        /// <summary>The screen's line for row n of the list on screen, without its indent.</summary>
+        public static string Row(this Phone phone, int n)
+        {
+            return phone.Screen().Split('\n').Single(l => l.StartsWith("  " + n + ". ")).Trim();
         }
     }
 }
