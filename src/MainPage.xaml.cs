@@ -603,10 +603,10 @@ namespace MusicPlayer
 
             var random = new Random();
 
-            // songNumber is drawn once and used by the shuffle branches below. Next throws if the
-            // upper bound falls below zero, which happens when songList is empty, but
-            // PlayButtonClick returns early in that case.
-            int songNumber = random.Next(0, songList.Count() - 1);
+            // songNumber is drawn once and used by the shuffle branches below. The upper bound is
+            // exclusive, so every song can be drawn; PlayButtonClick returns early when songList is
+            // empty.
+            int songNumber = random.Next(0, songList.Count());
 
             if (qlist.Count() == 0)
             {
@@ -772,7 +772,7 @@ namespace MusicPlayer
                     {
                         // This random index is only used on the first pick after a stop. Later
                         // picks step sequentially through qlist.
-                        int qlistNumber = random.Next(0, qlist.Count() - 1);
+                        int qlistNumber = random.Next(0, qlist.Count());
 
                         if (playingSong == "X")
                         {
@@ -817,7 +817,7 @@ namespace MusicPlayer
                     }
                     else
                     {
-                        int qlistNumber = random.Next(0, qlist.Count() - 1);
+                        int qlistNumber = random.Next(0, qlist.Count());
 
                         if (playingSong == "X")
                         {
@@ -910,7 +910,7 @@ namespace MusicPlayer
                                     // With only one distinct id in qlist, this loop never ends.
                                     while (lastPlayed == qlist[qlistNumber].id)
                                     {
-                                        qlistNumber = random.Next(0, qlist.Count() - 1);
+                                        qlistNumber = random.Next(0, qlist.Count());
                                     }
                                     qremain = QLtime;
 
@@ -941,7 +941,7 @@ namespace MusicPlayer
         {                    
             var random = new Random();
 
-            int songNumber = random.Next(0, songList.Count() - 1);
+            int songNumber = random.Next(0, songList.Count());
 
             if (flist.Count() == 0)
             {
@@ -1097,7 +1097,7 @@ namespace MusicPlayer
                 {
                     if (shuffle == "N")
                     {
-                        int flistNumber = random.Next(0, flist.Count() - 1);
+                        int flistNumber = random.Next(0, flist.Count());
 
                         if (playingSong == "X")
                         {
@@ -1141,7 +1141,7 @@ namespace MusicPlayer
                     }
                     else
                     {
-                        int flistNumber = random.Next(0, flist.Count() - 1);
+                        int flistNumber = random.Next(0, flist.Count());
 
                         if (playingSong == "X")
                         {
@@ -1228,7 +1228,7 @@ namespace MusicPlayer
                                     }
                                     while (lastPlayed == flist[flistNumber].id)
                                     {
-                                        flistNumber = random.Next(0, flist.Count() - 1);
+                                        flistNumber = random.Next(0, flist.Count());
                                     }
                                     fremain = FLtime;
 
@@ -1259,7 +1259,7 @@ namespace MusicPlayer
         {
             var random = new Random();
 
-            int songNumber = random.Next(0, mostList.Count() - 1);
+            int songNumber = random.Next(0, mostList.Count());
 
             if (mlist.Count() == 0)
             {
@@ -1414,7 +1414,7 @@ namespace MusicPlayer
                 {
                     if (shuffle == "N")
                     {
-                        int mlistNumber = random.Next(0, mlist.Count() - 1);
+                        int mlistNumber = random.Next(0, mlist.Count());
 
                         if (playingSong == "X")
                         {
@@ -1456,7 +1456,7 @@ namespace MusicPlayer
                     }
                     else
                     {
-                        int mlistNumber = random.Next(0, mlist.Count() - 1);
+                        int mlistNumber = random.Next(0, mlist.Count());
 
                         if (playingSong == "X")
                         {
@@ -1543,7 +1543,7 @@ namespace MusicPlayer
                                     }
                                     while (lastPlayed == mlist[mlistNumber].id)
                                     {
-                                        mlistNumber = random.Next(0, mlist.Count() - 1);
+                                        mlistNumber = random.Next(0, mlist.Count());
                                     }
                                     mremain = MLtime;
 
@@ -1574,7 +1574,7 @@ namespace MusicPlayer
         {
             var random = new Random();
 
-            int songNumber = random.Next(0, podList.Count() - 1);
+            int songNumber = random.Next(0, podList.Count());
 
             if (plist.Count() == 0)
             {
@@ -1730,7 +1730,7 @@ namespace MusicPlayer
                 {
                     if (shuffle == "N")
                     {
-                        int plistNumber = random.Next(0, plist.Count() - 1);
+                        int plistNumber = random.Next(0, plist.Count());
 
                         if (playingSong == "X")
                         {
@@ -1772,7 +1772,7 @@ namespace MusicPlayer
                     }
                     else
                     {
-                        int plistNumber = random.Next(0, plist.Count() - 1);
+                        int plistNumber = random.Next(0, plist.Count());
 
                         if (playingSong == "X")
                         {
@@ -1859,7 +1859,7 @@ namespace MusicPlayer
                                     }
                                     while (lastPlayed == plist[plistNumber].id)
                                     {
-                                        plistNumber = random.Next(0, plist.Count() - 1);
+                                        plistNumber = random.Next(0, plist.Count());
                                     }
                                     premain = PLtime;
 
@@ -1971,7 +1971,7 @@ namespace MusicPlayer
 
                     playingMS = 0;
                     play();
-                    backIndex = backList.Count - 1;
+                    backIndex = backList.Count;
                     backForce = "N";
                 }
                 else
@@ -2003,7 +2003,7 @@ namespace MusicPlayer
                     {
                         backList.Add(new backBList { id = playingID, artist = MediaPlayer.Queue.ActiveSong.Artist.Name, song = MediaPlayer.Queue.ActiveSong.Name });
                         play();
-                        backIndex = backList.Count - 1;
+                        backIndex = backList.Count;
                         backForce = "N";
                     }
 
@@ -2336,8 +2336,8 @@ namespace MusicPlayer
             {
                 backList.Add(new backBList { id = playingID, artist = MediaPlayer.Queue.ActiveSong.Artist.Name, song = MediaPlayer.Queue.ActiveSong.Name });
                 play();
-                // This sets the index one past the last entry, while the tick handler uses Count -
-                // 1. The next back press therefore starts by decrementing from Count.
+                // This sets the index one past the last entry, as the tick handler does when a
+                // track ends. The next back press therefore starts by decrementing from Count.
                 backIndex = backList.Count;
                 backForce = "N";
             }
