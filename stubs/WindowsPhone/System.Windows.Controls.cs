@@ -98,7 +98,7 @@ namespace System.Windows.Controls
                 this.value = Math.Max(Minimum, Math.Min(Maximum, value));
                 if (this.value != old)
                 {
-                    ValueChanged?.Invoke(this, new RoutedPropertyChangedEventArgs<double>(old, this.value));
+                    ValueChanged?.Invoke(this, new RoutedPropertyChangedEventArgs<double>());
                 }
             }
         }

@@ -7,17 +7,17 @@ namespace System.Windows.Threading
     public class DispatcherTimer
     {
         internal TimeSpan Due;
+        private bool enabled;
 
         public TimeSpan Interval { get; set; }
-        public bool IsEnabled { get; private set; }
         public event EventHandler Tick;
 
         /// <summary>Starting a running timer leaves it as it is.</summary>
         public void Start()
         {
-            if (!IsEnabled)
+            if (!enabled)
             {
-                IsEnabled = true;
+                enabled = true;
                 Due = Clock.Now + Interval;
                 Clock.Timers.Add(this);
             }
@@ -25,7 +25,7 @@ namespace System.Windows.Threading
 
         public void Stop()
         {
-            IsEnabled = false;
+            enabled = false;
             Clock.Timers.Remove(this);
         }
 

@@ -15,9 +15,7 @@ namespace MusicPlayer.Tests
         {
             string library = Path.Combine(Path.GetTempPath(), "musicplayer-favourites.txt");
             File.Copy(Path.Combine(AppContext.BaseDirectory, "library.txt"), library, true);
-            Phone.ClearStore();
-            Phone phone = new Phone(typeof(App), library);
-            phone.Launch();
+            Phone phone = Phones.Launch(library);
             phone.Swipe(1);
             phone.Tap("favouritesJL", 2);
             phone.Tap("favouritesJL", 3);

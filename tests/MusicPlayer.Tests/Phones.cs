@@ -11,7 +11,7 @@ namespace MusicPlayer.Tests
 {
     internal static class Phones
     {
-        /// <summary>A new phone with an empty isolated store, the app launched on a library file of the tests.</summary>
+        /// <summary>A new phone with an empty isolated store, the app launched on a library file (a name in the tests' folder, or a path).</summary>
         public static Phone Launch(string library = "library.txt")
         {
             Phone.ClearStore();
