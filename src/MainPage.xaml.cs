@@ -428,6 +428,7 @@ namespace MusicPlayer
                             MediaPlayer.Play(song);
                             JLSv2.Text = backList[backIndex].artist + " - " + backList[backIndex].song;
                         }
+                        playingID = backList[backIndex].id;
 
                         // nextSong is stepped back too, wrapping to the end of songList, so a
                         // following non-shuffle advance resumes in sequence.

@@ -155,6 +155,30 @@ namespace MusicPlayer.Tests
         }
 
         [Fact]
+        public void BackToATrackThatThenEndsLeavesTheNextBackPlayingTheTrackItNames()
+        {
+            Phone phone = Phones.Launch("three.txt");
+            int shown = phone.Messages.Count;
+            phone.Click("ShuffleButton");
+            phone.Click("PlayButton");
+            phone.Wait(2);
+            phone.Click("ForwardButton");
+            phone.Wait(2);
+            phone.Click("ForwardButton");
+            phone.Wait(2);
+            phone.Click("BackButton");
+            phone.Wait(31);
+
+            phone.Click("BackButton");
+            phone.Wait(3);
+
+            Song song = MediaPlayer.Queue.ActiveSong;
+            Assert.Equal(song.Artist.Name + " - " + song.Name, phone.Text("JLSv2"));
+            Assert.Equal(MediaState.Playing, MediaPlayer.State);
+            Assert.Equal(shown, phone.Messages.Count);
+        }
+
+        [Fact]
         public void StopClearsThePlayerLinesAndResetsTheList()
         {
             Phone phone = Phones.Launch();
