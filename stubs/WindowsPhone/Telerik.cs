@@ -67,7 +67,7 @@ namespace Telerik.Windows.Controls
         /// <summary>
         /// The view: the items grouped by the first group descriptor's key, groups in key order, ordered
         /// within by the sort descriptors (source order without descriptors); containers for the first
-        /// rows.
+        /// rows, each raising ItemStateChanged (Recycled) for its item once made.
         /// </summary>
         public IEnumerable ItemsSource
         {
@@ -93,6 +93,7 @@ namespace Telerik.Windows.Controls
                     RadDataBoundListBoxItem container = new RadDataBoundListBoxItem { Content = ItemTemplate.LoadContent() };
                     container.DataContext = item;
                     containers.Add(item, container);
+                    ItemStateChanged?.Invoke(this, new ItemStateChangedEventArgs { State = ItemState.Recycled, DataItem = item });
                 }
             }
         }

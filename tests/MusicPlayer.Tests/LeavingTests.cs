@@ -27,6 +27,8 @@ namespace MusicPlayer.Tests
 
             phone.Swipe(1);
             Assert.Equal("Favourite tracks - 2  (0:05:55) 0:05:55", phone.Text("JLSv"));
+            Assert.Equal("1. Abba | Arrival | Money", phone.Row(1));
+            Assert.Equal("2. Abba (green) | Gold (green) | Dancing Queen (green)", phone.Row(2));
             phone.Click("PlayButton");
             Assert.Contains(phone.Text("JLSv2"), new[] { "Abba - Dancing Queen", "Beatles - Yesterday" });
             Assert.Equal(MediaState.Playing, MediaPlayer.State);
