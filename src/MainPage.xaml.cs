@@ -220,7 +220,7 @@ namespace MusicPlayer
                         // The saved copy is swapped for the live SingleSong instance, so Contains
                         // checks in the item-state and tap handlers, which compare by reference,
                         // find it.
-                        selectedSongsF.Remove(selectedSongsF.Single(s => s.sorts == item.sorts));
+                        selectedSongsF.Remove(selectedSongsF.First(s => s.sorts == item.sorts));
                         selectedSongsF.Add(item);
                         flist.Add(new favList { sorts = item.sorts, id = item.id, played = "N", artist = item.Artist, song = item.Name, duration = item.Secs });
                     }

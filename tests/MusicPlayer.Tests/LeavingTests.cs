@@ -32,6 +32,18 @@ namespace MusicPlayer.Tests
             phone.Click("PlayButton");
             Assert.Contains(phone.Text("JLSv2"), new[] { "Abba - Dancing Queen", "Beatles - Yesterday" });
             Assert.Equal(MediaState.Playing, MediaPlayer.State);
+
+            // Two copies of one song, both favourites, are both rebuilt.
+            File.WriteAllLines(library, new[] { "Abba\tGold\tPop\t1\tDancing Queen\t230\t0", "Abba\tGold\tPop\t1\tDancing Queen\t230\t0" });
+            phone = Phones.Launch(library);
+            phone.Swipe(1);
+            phone.Tap("favouritesJL", 1);
+            phone.Tap("favouritesJL", 2);
+            phone.BackKey();
+            phone.Launch();
+            phone.Swipe(1);
+            Assert.Equal("Favourite tracks - 2  (0:07:40) 0:07:40", phone.Text("JLSv"));
+            Assert.Equal("2. Abba (green) | Gold (green) | Dancing Queen (green)", phone.Row(2));
         }
 
         [Fact]
