@@ -68,7 +68,6 @@ namespace MusicPlayer
             sleepTimer.Tick += sleepTimerTick;
 
             PhoneApplicationService.Current.ApplicationIdleDetectionMode = IdleDetectionMode.Disabled;
-            var rootFrame = Application.Current.RootVisual as PhoneApplicationFrame;
 
             _battery = Battery.GetDefault();
         }
@@ -140,7 +139,7 @@ namespace MusicPlayer
                             mostUSlist.Add(new SingleMP
                             {
                                 MP = ASong.PlayCount,
-                                sorts = ASong.PlayCount.ToString().PadLeft(3, '0').ToString(),
+                                sorts = ASong.PlayCount.ToString().PadLeft(3, '0'),
                                 key = ASong.Artist.Name.Substring(0, 1).ToUpper(),
                                 id = id,
                                 Secs = ASong.Duration.TotalSeconds,
